@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MusicInit : MonoBehaviour {
+    public AudioClip bgm;
+    public int loopPoint;
+}
