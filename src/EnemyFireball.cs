@@ -11,7 +11,7 @@ public class EnemyFireball : MonoBehaviour {
 	private Vector3 dir;
 
 	private void Update () {
-		transform.Translate(dir * moveSpeed * Time.deltaTime);
+		transform.Translate(dir * moveSpeed * Time.deltaTime, Space.World);
 		transform.Rotate(Vector3.up * rotateSpeed * Time.deltaTime);
 
 		if (Time.time > ttd) gameObject.SetActive(false);

@@ -17,5 +17,6 @@ public class Talkable : MonoBehaviour, IInteractable
 
   public void Interact ()
   {
+    Player.trans.GetComponent<Player> ().playerCam.Interact (this);
   }
 }

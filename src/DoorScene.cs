@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DoorScene : MonoBehaviour {
+
+	public int myID;
+}
