@@ -48,7 +48,7 @@ public static class Scenes {
 		Turret();
 
 		GameObject dummy = New("PunchingDummy", null, new Vector3(-20, 0, 10), typeof(Rigidbody), typeof(PunchingDummy), typeof(MeshRenderer));
-		dummy.GetComponent<Rigidbody>().drag = 5;
+		dummy.GetComponent<Rigidbody>().drag = 1;
 		Box(dummy, new Vector3(3, 6, 3), false, 3);
 
 		GameObject npc = New("NPC", null, new Vector3(0, 0, 20), typeof(Talkable), typeof(MeshRenderer));
@@ -87,6 +87,8 @@ public static class Scenes {
 		caneCol.height = 4;
 		caneCol.enabled = false;
 		PlayerCane pc = cane.GetComponent<PlayerCane>();
+		cane.GetComponent<AudioSource>().clip = Clips("caneStrike", 1)[0];
+		model.GetComponents<AudioSource>()[1].clip = Clips("caneWhoosh", 1)[0];
 		pc.sfxHit = Clips("caneHit", 6);
 		pc.hits = new List<int>();
 		PlayerCaneCollider pcc = model.GetComponent<PlayerCaneCollider>();
@@ -131,6 +133,7 @@ public static class Scenes {
 
 		GameObject box = New("TextBox", canvas.transform, Vector3.zero, typeof(RectTransform), typeof(TextBox), typeof(AudioSource), typeof(CanvasGroup), typeof(InputController));
 		box.GetComponent<CanvasGroup>().alpha = 0;
+		box.GetComponent<AudioSource>().clip = Clips("type", 1)[0];
 		New("Text", box.transform, Vector3.zero, typeof(RectTransform), typeof(Text));
 		player.playerCam.textBox = new[] { box.GetComponent<TextBox>() };
 	}
@@ -190,7 +193,7 @@ public static class Scenes {
 
 	static GameObject New (string name, Transform parent, Vector3 localPosition, params Type[] types) {
 		GameObject g = new GameObject(name, types);
-		g.transform.parent = parent;
+		g.transform.SetParent(parent, false);
 		g.transform.localPosition = localPosition;
 		return g;
 	}
