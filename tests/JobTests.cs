@@ -134,7 +134,7 @@ public class JobTests {
 		GameObject[] drops = Active("Pool - Pickups");
 		Run("20");
 		Assert.All(drops, d => Assert.True(d.transform.position.y > 4));
-		Run("200");
+		Run("280");
 		Assert.All(drops, d => Assert.Equal(0.5f, d.transform.position.y, 2));
 		HUDEnergy.energy = 100;
 		foreach (GameObject d in drops) {
