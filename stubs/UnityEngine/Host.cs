@@ -17,7 +17,7 @@ public static class Host {
 	internal static int building, fixedSteps;
 	internal static bool quitting;
 	internal static float levelLoad;
-	public static int frame;
+	internal static int frame;
 	public static bool running;
 
 	public static void Register (string scene, Action build) { scenes[scene] = build; }
@@ -169,12 +169,10 @@ public struct Resolution { public int width, height; }
 
 public static class Screen {
 	public static int width = 1280, height = 720;
-	public static bool fullScreen;
 	// The display: a full-screen window takes its size.
 	public static Resolution currentResolution = new Resolution { width = 1920, height = 1200 };
 
 	public static void SetResolution (int w, int h, bool full) {
-		fullScreen = full;
 		width = full ? currentResolution.width : w;
 		height = full ? currentResolution.height : h;
 	}
@@ -202,12 +200,11 @@ public static class QualitySettings {
 	public static int GetQualityLevel () { return level; }
 }
 
-// Draws nothing; keeps what was asked for.
+// Draws nothing.
 public static class GUI {
 	public static int depth;
 	public static Color color;
-	public static Texture texture;
-	public static void DrawTexture (Rect position, Texture image) { texture = image; }
+	public static void DrawTexture (Rect position, Texture image) { }
 }
 
 public static class Debug {

@@ -11,10 +11,8 @@ public struct Vector2 {
 	public static Vector2 operator * (Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 	public static bool operator == (Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
 	public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
-	public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
 	public override bool Equals (object o) { return o is Vector2 v && this == v; }
 	public override int GetHashCode () { return x.GetHashCode() ^ y.GetHashCode() << 2; }
-	public override string ToString () { return string.Format("({0:F2}, {1:F2})", x, y); }
 }
 
 public struct Vector3 {
@@ -173,7 +171,6 @@ public struct Color {
 	public static bool operator != (Color a, Color b) { return !(a == b); }
 	public override bool Equals (object o) { return o is Color c && this == c; }
 	public override int GetHashCode () { return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1; }
-	public override string ToString () { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 }
 
 public struct Color32 {
@@ -186,12 +183,10 @@ public struct Rect {
 	public float x, y, width, height;
 	public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	public bool Contains (Vector3 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
-	public override string ToString () { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 }
 
 public static class Random {
-	static System.Random rng = new System.Random();
-	public static void InitState (int seed) { rng = new System.Random(seed); }
+	static readonly System.Random rng = new System.Random();
 	public static int Range (int min, int max) { return max > min ? rng.Next(min, max) : min; }
 	public static float Range (float min, float max) { return min + (float) rng.NextDouble() * (max - min); }
 }

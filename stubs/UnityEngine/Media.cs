@@ -6,10 +6,10 @@ using System.Linq;
 namespace UnityEngine {
 
 public class AudioClip : Object {
-	public int samples, channels, frequency;
+	public int samples, frequency;
 
 	public static AudioClip Create (string name, int lengthSamples, int channels, int frequency, bool stream) {
-		return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+		return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 	}
 }
 

@@ -24,10 +24,8 @@ public class Object {
 		return na || nb ? na && nb : ReferenceEquals(a, b);
 	}
 	public static bool operator != (Object a, Object b) { return !(a == b); }
-	public static implicit operator bool (Object o) { return o != null; }
 	public override bool Equals (object o) { return o is Object u ? this == u : o == null && destroyed; }
 	public override int GetHashCode () { return id; }
-	public override string ToString () { return name; }
 
 	public static void Destroy (Object o) {
 		GameObject g = o as GameObject;
@@ -168,9 +166,7 @@ public class Component : Object {
 
 	public T GetComponent<T> () { return go.GetComponent<T>(); }
 	public T[] GetComponents<T> () { return go.GetComponents<T>(); }
-	public T GetComponentInChildren<T> () { return go.GetComponentInChildren<T>(); }
 	public T[] GetComponentsInChildren<T> () { return go.GetComponentsInChildren<T>(); }
-	public void SendMessage (string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, options); }
 }
 
 public class Behaviour : Component {

@@ -120,7 +120,6 @@ public class CharacterController : CapsuleCollider {
 public class Rigidbody : Component {
 	public Vector3 velocity;
 	public float mass = 1, drag;
-	public bool useGravity = true, isKinematic;
 
 	public void AddForce (Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 }
@@ -158,8 +157,8 @@ public static class Physics {
 	}
 
 	internal static void Step (float dt) {
-		foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>().Where(r => !r.isKinematic)) {
-			if (rb.useGravity) rb.velocity += gravity * dt;
+		foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) {
+			rb.velocity += gravity * dt;
 			rb.velocity *= Mathf.Clamp01(1 - rb.drag * dt);
 			rb.transform.position += rb.velocity * dt;
 			float lift = rb.GetComponentsInChildren<Collider>().Where(c => c.on && !c.isTrigger).Select(c => Land(c, rb.velocity.y * dt)).DefaultIfEmpty(0).Max();

@@ -18,8 +18,6 @@ public class Transform : Component {
 	public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 	public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 	public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
-	public int childCount { get { return kids.Count; } }
-	public Transform GetChild (int i) { return kids[i]; }
 
 	public Vector3 position {
 		get { return parentTransform is null ? lp : parentTransform.TransformPoint(lp); }
