@@ -47,9 +47,10 @@ public static class Host {
 			Physics.Step(Time.fixedDeltaTime);
 		}
 		Each("Update");
-		foreach (MonoBehaviour b in Live().OfType<MonoBehaviour>())
+		foreach (MonoBehaviour b in Live().OfType<MonoBehaviour>()) {
 			foreach (Coroutine c in b.routines.ToList()) if (b.live && c.Ready) c.Step();
-		Live().OfType<MonoBehaviour>().ToList().ForEach(b => b.routines.RemoveAll(c => c.done));
+			b.routines.RemoveAll(c => c.done);
+		}
 		Each("LateUpdate");
 		Each("OnGUI");
 		if (quitting) {

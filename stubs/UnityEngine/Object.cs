@@ -145,7 +145,7 @@ public sealed class GameObject : Object {
 	// A name, or a path "Root/Child" that walks down from an object of the first name; active objects only.
 	public static GameObject Find (string name) {
 		string[] path = name.Split(new[] {'/'}, 2);
-		foreach (GameObject g in Host.objects.ToList()) {
+		foreach (GameObject g in Host.objects) {
 			if (g.name != path[0] || !g.activeInHierarchy) continue;
 			Transform t = path.Length > 1 ? g.transform.Find(path[1]) : g.transform;
 			if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
@@ -155,18 +155,17 @@ public sealed class GameObject : Object {
 }
 
 public class Component : Object {
-	internal GameObject go;
 	internal bool awoken, live, started;
 
-	public GameObject gameObject { get { return go; } internal set { go = value; } }
-	public Transform transform { get { return go.transform; } }
-	public override string name { get { return go.name; } set { go.name = value; } }
-	public string tag { get { return go.tag; } set { go.tag = value; } }
+	public GameObject gameObject { get; internal set; }
+	public Transform transform { get { return gameObject.transform; } }
+	public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+	public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 	internal virtual bool isOn { get { return true; } }
 
-	public T GetComponent<T> () { return go.GetComponent<T>(); }
-	public T[] GetComponents<T> () { return go.GetComponents<T>(); }
-	public T[] GetComponentsInChildren<T> () { return go.GetComponentsInChildren<T>(); }
+	public T GetComponent<T> () { return gameObject.GetComponent<T>(); }
+	public T[] GetComponents<T> () { return gameObject.GetComponents<T>(); }
+	public T[] GetComponentsInChildren<T> () { return gameObject.GetComponentsInChildren<T>(); }
 }
 
 public class Behaviour : Component {

@@ -52,8 +52,9 @@ public class Collider : Component {
 
 	public Rigidbody attachedRigidbody {
 		get {
-			for (Transform t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
-			return null;
+			Transform t = transform;
+			while (t != null && t.GetComponent<Rigidbody>() == null) t = t.parent;
+			return t == null ? null : t.GetComponent<Rigidbody>();
 		}
 	}
 
