@@ -12,7 +12,7 @@ namespace UnityEngine {
 // The program that loads the scripts: fixed 1/60 s frames, fixed steps of 0.02 s.
 public static class Host {
 	internal static readonly List<GameObject> objects = new List<GameObject>();
-	static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+	internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 	static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 	internal static int building, fixedSteps;
 	internal static bool quitting;
@@ -229,12 +229,23 @@ public static class SceneManager {
 	internal static void Reset () { activeSceneChanged = null; active = new Scene(); }
 	public static Scene GetActiveScene () { return active; }
 
-	// Destroys the scene's objects, builds the new scene, then raises activeSceneChanged.
+	// Destroys the scene's objects, builds the new scene, then raises activeSceneChanged; an unknown scene
+	// and each handler's exception are logged.
 	public static void LoadScene (string sceneName) {
+		if (!Host.scenes.ContainsKey(sceneName)) {
+			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded");
+			return;
+		}
 		Scene old = active;
 		Host.Load(sceneName);
 		active = new Scene { name = sceneName };
-		activeSceneChanged?.Invoke(old, active);
+		foreach (Action<Scene, Scene> handler in activeSceneChanged?.GetInvocationList() ?? new Delegate[0]) {
+			try {
+				handler(old, active);
+			} catch (Exception e) {
+				Debug.LogError(e);
+			}
+		}
 	}
 }
 }
