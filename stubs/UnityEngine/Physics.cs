@@ -70,7 +70,7 @@ public class Collider : Component {
 	}
 
 	// Distance along d to the box, or -1 when missed or when o is inside.
-	internal float Cast (Vector3 o, Vector3 d) {
+	float Cast (Vector3 o, Vector3 d) {
 		Bounds b = bounds;
 		float[] O = {o.x, o.y, o.z}, D = {d.x, d.y, d.z}, lo = {b.min.x, b.min.y, b.min.z}, hi = {b.max.x, b.max.y, b.max.z};
 		float near = 0, far = float.MaxValue;
@@ -135,10 +135,8 @@ public static class Physics {
 
 	public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -5) {
 		hit = new RaycastHit();
-		Vector3 d = direction.normalized;
 		foreach (Collider c in All().Where(c => !c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0)) {
-			float t = c.Cast(origin, d);
-			if (t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance)) hit = new RaycastHit { collider = c, distance = t, point = origin + d * t };
+			if (c.Raycast(new Ray(origin, direction), out RaycastHit h, maxDistance) && (hit.collider == null || h.distance < hit.distance)) hit = h;
 		}
 		return hit.collider != null;
 	}
