@@ -47,8 +47,8 @@ public class Enemy : MonoBehaviour, IDamageable {
 	}
 
 	protected virtual void Explode (Vector3 pos) {
-		Explosion e = explosionPool.Activate(pos, -1).GetComponent<Explosion>();
-		e.Setup(explosionSize);
+		Explosion e = explosionPool.Activate(pos, -1)?.GetComponent<Explosion>();
+		if (e != null) e.Setup(explosionSize);
 	}
 
 	protected virtual void Knockback () {

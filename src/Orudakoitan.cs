@@ -52,7 +52,7 @@ public class Orudakoitan : Enemy {
 	private IEnumerator Shoot () {
 		if (dead) yield break;
 
-		EnemyFireball fb = fireballPool.Activate(transform.position + Vector3.up * 4.5f, -1).GetComponent<EnemyFireball>();
+		EnemyFireball fb = fireballPool.Activate(transform.position + Vector3.up * 4.5f, -1)?.GetComponent<EnemyFireball>();
 		if (fb != null) fb.Setup(4.5f);
 		yield return new WaitForSeconds(shootTime);
 

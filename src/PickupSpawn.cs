@@ -20,13 +20,13 @@ public class PickupSpawn : MonoBehaviour {
 
 	public void Generate () {
 		foreach (int drop in dropsZenny) {
-			Pickup p = dropsPool.Activate(spawnPoint.position, -1).GetComponent<Pickup>();
+			Pickup p = dropsPool.Activate(spawnPoint.position, -1)?.GetComponent<Pickup>();
 			if (p != null) p.Setup(Pickup.PickupType.Zenny, drop, DropDirection(), dropForce);
 		}
 		
 		if (Random.Range(0,energyChance) == 0) {
 			foreach (int drop in dropsEnergy) {
-				Pickup p = dropsPool.Activate(spawnPoint.position, -1).GetComponent<Pickup>();
+				Pickup p = dropsPool.Activate(spawnPoint.position, -1)?.GetComponent<Pickup>();
 				if (p != null) p.Setup(Pickup.PickupType.Energy, drop, DropDirection(), dropForce * energyForceMulti);
 			}
 		}

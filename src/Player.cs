@@ -591,7 +591,7 @@ public class Player : SuperStateMachine {
 
     void ApplyGravity() {
         // Actual gravity
-        if ((charCtrl.collisionFlags & CollisionFlags.CollidedBelow) != 0 && moveDirection.y > 0) {
+        if ((charCtrl.collisionFlags & CollisionFlags.CollidedAbove) != 0 && moveDirection.y > 0) {
             moveDirection.y = 0;
         }
         moveDirection.y -= gravity * Time.deltaTime;

@@ -31,7 +31,7 @@ public class PlayerCane : MonoBehaviour {
             // Attack is 30 only on the third swing type, which sets the second flag.
             damageable.TakeDamage(attack, (attack == 30 ? true : false));
             audioSource.Play();
-            Particle  p = particlePool.Activate(contactPoint).GetComponent<Particle>();
+            Particle  p = particlePool.Activate(contactPoint)?.GetComponent<Particle>();
             if (p != null) p.Setup(1);
         }
 
@@ -44,7 +44,7 @@ public class PlayerCane : MonoBehaviour {
             } else {
                 audioSource.PlayOneShot(sfxHit[(int)terrain.myWall]);
             }
-            Particle  p = particlePool.Activate(contactPoint).GetComponent<Particle>();
+            Particle  p = particlePool.Activate(contactPoint)?.GetComponent<Particle>();
             if (p != null) p.Setup(0, Player.trans.position + Vector3.up * 4f);
         }
 	}

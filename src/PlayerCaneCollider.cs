@@ -42,6 +42,7 @@ public class PlayerCaneCollider : MonoBehaviour {
         // Swing types 1 to 3 give attack 10, 20 or 30; zero disables damage.
         playerCane.attack = onOff * 10;
         if (onOff == 0) {
+            StopAllCoroutines();
             caneCollider.enabled = false;
             caneSwing[0].enabled = false;
             caneSwing[1].enabled = false;

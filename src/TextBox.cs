@@ -29,7 +29,7 @@ public class TextBox : MonoBehaviour
 
   void Update ()
   {
-    if (Input.GetKeyDown (KeyCode.T)) {
+    if (typing && Input.GetKeyDown (KeyCode.T)) {
       interrupt = true;
     }
   }

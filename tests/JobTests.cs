@@ -121,7 +121,9 @@ public class JobTests {
 		HUDEnergy.energy = 1;
 		Hero.TakeDamage(30, Vector3.forward);
 		Assert.True(Anim.GetBool("dead") && Anim.GetBool("hurtKnock"));
-		Run("120");
+		Run("10");
+		Assert.True(Player.trans.position.y > 1);
+		Run("110");
 		Assert.True(Fader.Color.a > 0.3f);
 		Run("180");
 		Assert.Contains("scene=sceneGameOver", Run("1"));

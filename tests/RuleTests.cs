@@ -111,6 +111,17 @@ public class RuleTests {
 		ObjectPool fire = Obj("Pool - EnemyFireballs").GetComponent<ObjectPool>(), parts = Obj("Pool - CaneParticles").GetComponent<ObjectPool>();
 		for (int i = 0; i < 5; i++) Assert.NotNull(fire.Activate(Vector3.up * 50));
 		Assert.Null(fire.Activate(Vector3.up * 50));
+		Orudakoitan oru = Oru;
+		oru.PlayerFound();
+		Run("130");
+		Assert.Single(Active("Pool - EnemyFireballs"));
+		ObjectPool drops = Obj("Pool - Pickups").GetComponent<ObjectPool>();
+		drops.expandable = false;
+		for (int i = 0; i < 8; i++) drops.Activate(Vector3.up * 50);
+		for (int i = 0; i < 3; i++) Obj("Pool - Explosions").GetComponent<ObjectPool>().Activate(Vector3.up * 50);
+		oru.TakeDamage(50, false);
+		Run("40");
+		Assert.False(oru.gameObject.activeSelf);
 		for (int i = 0; i < 5; i++) parts.Activate(Vector3.up * 50);
 		Assert.Equal(5, parts.pool.Count);
 		GameObject timed = parts.Activate(Vector3.up * 50, 0.5f);
