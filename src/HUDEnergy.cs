@@ -13,7 +13,7 @@ public class HUDEnergy : MonoBehaviour
 	// W UI Radar
 	Image radar;
 	const int BASE_ENERGY = 150;
-	public static int energy = 150;
+	public static int energy = BASE_ENERGY;
 	static int upgradeEnergy;
 	int MaxEnergy { get { return BASE_ENERGY + upgradeEnergy; } }
 	// W Radar stuff
