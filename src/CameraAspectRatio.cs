@@ -49,7 +49,7 @@ public class CameraAspectRatio : MonoBehaviour {
 
 		float targetAspect = aspRatio.x / aspRatio.y;
 
-		float windowAspect = (float) Screen.width / (float) Screen.height;
+		float windowAspect = (float) Screen.width / Screen.height;
 
 		float scaleHeight = windowAspect / targetAspect;
 

@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour {
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		toggleFullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) > 0 ? true : false;
+		toggleFullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) > 0;
 	}
 
 	private void Update () {

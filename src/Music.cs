@@ -77,7 +77,7 @@ public class Music : MonoBehaviour {
         StopMusic();
         loopPoint = lp;
         music.clip = mus;
-        music.loop = (lp == -1 ? false : true);
+        music.loop = lp != -1;
         music.Play();
     }
     public void StopMusic() {

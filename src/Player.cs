@@ -265,7 +265,7 @@ public class Player : SuperStateMachine {
         if (input.Etc(1)) {
             if (attack == 0) {
                 Vector3 rayStart = transform.position + Vector3.up * 2;
-                Vector3 rayDir = transform.forward * 1;
+                Vector3 rayDir = transform.forward;
                 RaycastHit hit;
                 // LayerMask
                 if (Physics.Raycast(new Ray(rayStart, rayDir), out hit, 3, 1 << LayerMask.NameToLayer("Interactable"))) {

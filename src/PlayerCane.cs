@@ -29,7 +29,7 @@ public class PlayerCane : MonoBehaviour {
         if (damageable != null && !hits.Contains(id)) {
             hits.Add(id);
             // Attack is 30 only on the third swing type, which sets the second flag.
-            damageable.TakeDamage(attack, (attack == 30 ? true : false));
+            damageable.TakeDamage(attack, attack == 30);
             audioSource.Play();
             Particle  p = particlePool.Activate(contactPoint)?.GetComponent<Particle>();
             if (p != null) p.Setup(1);

@@ -50,7 +50,7 @@ public class TextBox : MonoBehaviour
     for (int i = 0; i < txt.Length; i++) {
       int codeIndex = System.Array.IndexOf (code, txt [i]);
       if (codeIndex > -1) {
-        isColoring = isColoring ? false : true;
+        isColoring = !isColoring;
         if (isColoring) {
           textTyping += "<color=#" + color [codeIndex] + ">" + colorEnd;
         }
