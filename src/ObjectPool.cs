@@ -75,8 +75,8 @@ public class ObjectPool : MonoBehaviour {
         }
         return null;
     }
-    IEnumerator Deactivate(GameObject prefab, float t) {
+    IEnumerator Deactivate(GameObject clone, float t) {
         yield return new WaitForSeconds(t);
-        prefab.SetActive(false);
+        clone.SetActive(false);
     }
 }

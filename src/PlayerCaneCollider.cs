@@ -54,7 +54,7 @@ public class PlayerCaneCollider : MonoBehaviour {
             caneCollider.enabled = true;
             // The index is onOff - 1, so onOff must be 0 to 3 to stay inside every array used
             // here.
-            StartCoroutine(CS(onOff - 1));
+            StartCoroutine(ShowCaneSwing(onOff - 1));
             audioSource[0].clip = sfxCaneSwing[onOff - 1];
             audioSource[0].Play();
             audioSource[1].Play();
@@ -63,14 +63,14 @@ public class PlayerCaneCollider : MonoBehaviour {
         }
     }
 
-    IEnumerator CS(int cs) {
+    IEnumerator ShowCaneSwing(int cs) {
         yield return new WaitForSeconds(0.15f);
         caneSwing[cs].enabled = true;
     }
 
     public void StopAll() {
-        // Stops pending trail coroutines first, so a delayed CS cannot re-show a trail after the
-        // reset.
+        // Stops pending trail coroutines first, so a delayed ShowCaneSwing cannot re-show a trail
+        // after the reset.
         StopAllCoroutines();
         ColliderCtrl(0);
         audioSource[0].Stop();
