@@ -7,7 +7,7 @@ using static Play;
 public class JobTests {
 
 	[Fact]
-	public void J1_TitleFadesInThenStartLoadsDemo () {
+	public void TitleFadesInThenStartLoadsDemo () {
 		Boot();
 		Assert.Equal(1, Fader.Color.a, 1);
 		Run("50");
@@ -23,7 +23,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_WalkFollowsCameraAndFacesTheMove () {
+	public void WalkFollowsCameraAndFacesTheMove () {
 		Demo();
 		Run("30 Horizontal=-1");
 		Assert.True(Player.trans.position.x < -10);
@@ -36,7 +36,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J3_JumpIsHigherWhileHeldThenLands () {
+	public void JumpIsHigherWhileHeldThenLands () {
 		Demo();
 		float held = 0, hop = 0;
 		for (int i = 0; i < 60; i++) held = System.Math.Max(held, Run("1 Jump") == null ? 0 : Player.trans.position.y);
@@ -50,7 +50,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_CaneComboHitsForTenTwentyThirty () {
+	public void CaneComboHitsForTenTwentyThirty () {
 		Demo();
 		Place(new Vector3(44, 0, 0), 270);
 		Run("1 Attack");
@@ -76,7 +76,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J5_TurretSeesShootsStopsAndExplodes () {
+	public void TurretSeesShootsStopsAndExplodes () {
 		Demo();
 		Place(new Vector3(25, 0, 0), 90);
 		Run("2");
@@ -101,7 +101,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J6_FireballFliesToThePlayerAndHurts () {
+	public void FireballFliesToThePlayerAndHurts () {
 		Demo();
 		Place(new Vector3(25, 0, 0), 90);
 		Run("30");
@@ -113,7 +113,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_DamageHurtsAndEmptyEnergyEndsTheGame () {
+	public void DamageHurtsAndEmptyEnergyEndsTheGame () {
 		Demo();
 		Hero.TakeDamage(30, Vector3.forward);
 		Assert.Equal(120, HUDEnergy.energy);
@@ -130,7 +130,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_PickupsFlyOutAndAreCollected () {
+	public void PickupsFlyOutAndAreCollected () {
 		Demo();
 		Find<PickupSpawn>().Generate();
 		GameObject[] drops = Active("Pool - Pickups");
@@ -151,7 +151,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_HudFollowsEnergyAndRadar () {
+	public void HudFollowsEnergyAndRadar () {
 		Demo();
 		HUDEnergy.energy = 90;
 		Run("1");
@@ -170,7 +170,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_EtcBeforeTheNpcOpensItsDialogue () {
+	public void EtcBeforeTheNpcOpensItsDialogue () {
 		Demo();
 		Place(new Vector3(0, 0, 15), 0);
 		Run("1 Etc");
@@ -183,7 +183,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J11_CameraOrbitsSlowsSnapsAndHidesWalls () {
+	public void CameraOrbitsSlowsSnapsAndHidesWalls () {
 		Demo();
 		Transform rig = Obj("Camera Rig").transform;
 		Run("30 Horizontal2=1");
@@ -209,7 +209,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J12_DisplaySettingsAreKeptForTheNextStart () {
+	public void DisplaySettingsAreKeptForTheNextStart () {
 		Demo();
 		Run("1 F1");
 		Run("2");
@@ -235,7 +235,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J13_OneMusicPlayerPlaysEachScenesClip () {
+	public void OneMusicPlayerPlaysEachScenesClip () {
 		Boot();
 		AudioSource music = Music.Instance.GetComponent<AudioSource>();
 		Assert.Equal("title", music.clip.name);
@@ -255,7 +255,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J14_SceneChangeThroughADoorPlacesThePlayer () {
+	public void SceneChangeThroughADoorPlacesThePlayer () {
 		Demo();
 		Run("scene demoMain 1");
 		Run("150");
@@ -264,7 +264,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J15_LandingPlaysTheGroundsFootstep () {
+	public void LandingPlaysTheGroundsFootstep () {
 		Demo();
 		AudioSource foot = Obj("Player/Foot").GetComponent<AudioSource>();
 		Assert.Null(foot.lastOneShot);
@@ -274,7 +274,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J16_PushBlockAndWallsBackThePlayerOff () {
+	public void PushBlockAndWallsBackThePlayerOff () {
 		Demo();
 		Place(new Vector3(-20, 0, -20), 0);
 		Run("10");
@@ -288,7 +288,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J17_CaneHitPushesTheDummyAway () {
+	public void CaneHitPushesTheDummyAway () {
 		Demo();
 		Place(new Vector3(-20, 0, 6), 0);
 		Run("1 Attack");
@@ -297,7 +297,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J18_SceneryMoves () {
+	public void SceneryMoves () {
 		Demo();
 		Transform slerp = Obj("SlerpTest").transform, sturm = Obj("Sturm").transform;
 		Vector3 before = slerp.position;
