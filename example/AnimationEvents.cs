@@ -8,15 +8,18 @@ public class AnimationEvents : MonoBehaviour {
 	public float collectLength = 0.5f;
 
 	private Animator animator;
+	private PlayerCaneCollider cane;
+	private Pickup pickup;
 	private int attack;
 	private float collecting;
 
 	private void Awake () {
 		animator = GetComponent<Animator>();
+		cane = GetComponent<PlayerCaneCollider>();
+		pickup = GetComponent<Pickup>();
 	}
 
 	private void Update () {
-		PlayerCaneCollider cane = GetComponent<PlayerCaneCollider>();
 		if (cane != null && animator.GetInteger("attack") != attack) {
 			attack = animator.GetInteger("attack");
 			cane.ColliderCtrl(0);
@@ -24,7 +27,6 @@ public class AnimationEvents : MonoBehaviour {
 			if (attack > 0) cane.ColliderCtrl(attack > 3 ? 1 : attack);
 		}
 
-		Pickup pickup = GetComponent<Pickup>();
 		if (pickup != null) {
 			collecting = animator.speed > 0 ? collecting + Time.deltaTime : 0;
 			if (collecting >= collectLength) pickup.AnimationEnd();
